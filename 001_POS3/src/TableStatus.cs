@@ -1,0 +1,10 @@
+namespace POS3
+{
+    public enum TableStatus
+    {
+        Vacant,
+        Occupied,
+        Unpaid,
+        Paid
+    }
+}
