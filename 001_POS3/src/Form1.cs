@@ -14,9 +14,9 @@ namespace POS3
     public class Form1 : Form
     {
         private System.ComponentModel.IContainer components;
-        private Dictionary<string, TableStatus> tableStatuses = new Dictionary<string, TableStatus>();
+        private Dictionary<string, TableStatus> tableStatuses = new Dictionary<string, TableStatus>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, List<BillItem>> tableBillItems = new Dictionary<string, List<BillItem>>();
-        private Dictionary<string, string> tableGroups = new Dictionary<string, string>();
+        private Dictionary<string, string> tableGroups = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, string> deliveryPlatformPerTable = new Dictionary<string, string>();
         private Dictionary<string, TableLayoutPanel> groupGrids = new Dictionary<string, TableLayoutPanel>();
         /// <summary>
@@ -250,7 +250,7 @@ namespace POS3
                     {
                         // Tag.ToString() assumes every Button in the grid has a Tag, which holds
                         // for the buttons built in SetupLayout.
-                        if (ctrl is Button btn && btn.Tag.ToString() == tableName)
+                        if (ctrl is Button btn && string.Equals(btn.Tag.ToString(), tableName, StringComparison.OrdinalIgnoreCase))
                         {
                             btn.BackColor = GetColorForStatus(status);
                             break;
