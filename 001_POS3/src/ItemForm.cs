@@ -110,6 +110,7 @@ namespace POS3
                 Font = new Font("Segoe UI", 14),
                 DropDownStyle = ComboBoxStyle.DropDownList
             };
+            cmbCategory.SelectedIndexChanged += (s, e) => LoadItems();
             Controls.Add(cmbCategory);
 
             // Buttons to the right
