@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using POS3;
+using Xunit;
+
+/// <summary>Orders driven as a cashier does: a Form1 slot opens OrderForm with Form1 as Owner.</summary>
+public class OrderTests
+{
+    private static Form1 MainWithMenu()
+    {
+        Ui.FreshDatabase();
+        DatabaseHelper.SaveCurrency("₹");
+        DatabaseHelper.AddCategory("Drinks");
+        DatabaseHelper.AddItem("Tea", 10m, "Drinks", "Kitchen");
+        DatabaseHelper.AddItem("Coffee", 25m, "Drinks", "Kitchen");
+        var main = new Form1();
+        main.Show();
+        return main;
+    }
+
+    private static Button Slot(Form1 main, string name) => Ui.All<Button>(main).Single(b => (string)b.Tag == name);
+
+    private static string Total(Form order) => Ui.All<Label>(order).Single(l => l.Text.StartsWith("TOTAL")).Text;
+
+    private static Label Line(Form order, string name) => Ui.All<Label>(order).Single(l => l.Text == name);
+
+    private static string Quantity(Form order, string name) => Line(order, name).Parent.Controls[1].Text;
+
+    [Fact]
+    public void Items_fill_the_bill_and_the_slot_keeps_it()
+    {
+        var main = MainWithMenu();
+        var seen = Ui.Run(() => Slot(main, "Table 1").PerformClick(), order =>
+        {
+            Assert.Same(main, order.Owner);
+            Ui.Click(order, "Drinks");
+            Ui.Click(order, "Tea");
+            Assert.Equal(TableStatus.Occupied, main.TableStatuses["Table 1"]);
+            Assert.Equal(Color.Gold, Slot(main, "Table 1").BackColor);
+            Ui.Click(order, "Tea");
+            Ui.Click(order, "Coffee");
+            Assert.Equal("x2", Quantity(order, "Tea"));
+            Assert.Equal("TOTAL: ₹45.00", Total(order));
+
+            Ui.RaiseClick(Line(order, "Coffee"));
+            Ui.Click(order, "➕");
+            Assert.Equal("TOTAL: ₹70.00", Total(order));
+            Ui.Click(order, "➖");
+            Ui.Click(order, "➖");
+            Assert.Equal("x1", Quantity(order, "Coffee"));
+            Ui.Click(order, "❌");
+            Assert.Equal("TOTAL: ₹20.00", Total(order));
+            Ui.Click(order, "⬅️");
+        });
+        Assert.IsType<OrderForm>(seen.Single());
+        Assert.Equal(TableStatus.Occupied, main.TableStatuses["Table 1"]);
+        Assert.Equal(Color.Gold, Slot(main, "Table 1").BackColor);
+
+        Ui.Run(() => Slot(main, "Table 1").PerformClick(), order =>
+        {
+            Assert.Equal("x2", Quantity(order, "Tea"));
+            Assert.Equal("TOTAL: ₹20.00", Total(order));
+            order.Close();
+        });
+        main.Close();
+    }
+
+    [Fact]
+    public void Leaving_with_an_empty_bill_frees_the_slot()
+    {
+        var main = MainWithMenu();
+        Ui.Run(() => Slot(main, "Outsider 2").PerformClick(), order =>
+        {
+            Ui.Click(order, "Drinks");
+            Ui.Click(order, "Tea");
+            Ui.RaiseClick(Line(order, "Tea"));
+            Ui.Click(order, "❌");
+            Ui.Click(order, "⬅️");
+        });
+        Assert.Equal(TableStatus.Vacant, main.TableStatuses["Outsider 2"]);
+        Assert.Equal(Color.LightGreen, Slot(main, "Outsider 2").BackColor);
+        main.Close();
+    }
+
+    [Fact]
+    public void Customer_bill_asks_for_activation_on_a_new_database()
+    {
+        var main = MainWithMenu();
+        var dialogs = new List<Form>();
+        Ui.Run(() => Slot(main, "Table 2").PerformClick(), order =>
+        {
+            Ui.Click(order, "Drinks");
+            Ui.Click(order, "Tea");
+            dialogs = Ui.Run(() => Ui.Click(order, "🧾"),
+                box =>
+                {
+                    Assert.Contains("Activation required", Ui.MessageText(box));
+                    box.Close();
+                },
+                activation => activation.Close());
+            order.Close();
+        });
+        Assert.IsType<ActivationForm>(dialogs[1]);
+        Assert.Equal(2, dialogs.Count);
+        Assert.Equal(TableStatus.Occupied, main.TableStatuses["Table 2"]);
+        Assert.False(DatabaseHelper.IsActivated());
+        main.Close();
+    }
+
+    [Fact]
+    public void Kitchen_and_bar_tickets_preview_the_bill()
+    {
+        var main = MainWithMenu();
+        int kitchenPages = 0, barPages = 0;
+        Ui.Run(() => Slot(main, "Table 3").PerformClick(), order =>
+        {
+            Ui.Click(order, "Drinks");
+            Ui.Click(order, "Tea");
+            Ui.Run(() => Ui.Click(order, "🍽️ KOT"), preview => kitchenPages = Ui.PreviewPages(preview));
+            Ui.Run(() => Ui.Click(order, "🍷 BAR"), preview => barPages = Ui.PreviewPages(preview));
+            order.Close();
+        });
+        Assert.Equal(1, kitchenPages);
+        Assert.Equal(1, barPages);
+        main.Close();
+    }
+}
