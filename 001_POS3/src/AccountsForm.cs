@@ -113,6 +113,15 @@ dgvAccounts = new DataGridView
 };
 table.Controls.Add(dgvAccounts, 0, 2);
 
+// A bill row opens its items
+dgvAccounts.CellDoubleClick += (s, e) =>
+{
+    if (e.RowIndex < 0) return;
+    DataGridViewRow row = dgvAccounts.Rows[e.RowIndex];
+    if (row.Cells["Type"].Value?.ToString() == "Bill Payment")
+        new BillDetailForm(row.Cells["Date"].Value.ToString(), row.Cells["Notes"].Value.ToString()).ShowDialog();
+};
+
 // === Totals Label ===
 lblTotals = new Label
 {

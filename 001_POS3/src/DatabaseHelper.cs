@@ -165,6 +165,8 @@ namespace POS3
                 ("@date", date.ToString("yyyy-MM-dd")), ("@particular", particular), ("@amount", amount), ("@type", type), ("@notes", notes));
         }
 
+        public static void DeleteLedgerEntry(int id) => Execute("DELETE FROM Ledger WHERE Id = @id", ("@id", id));
+
         public static DataTable GetLedgerEntries()
         {
             var table = new DataTable();

@@ -20,6 +20,12 @@ namespace POS3
         private Dictionary<string, string> deliveryPlatformPerTable = new Dictionary<string, string>();
         private Dictionary<string, TableLayoutPanel> groupGrids = new Dictionary<string, TableLayoutPanel>();
         /// <summary>
+        /// Slot names per group from SetTableConfigForm; a group with no names keeps its ten
+        /// default slots.
+        /// </summary>
+        private Dictionary<string, string> tableNameMap = new Dictionary<string, string>();
+        private List<string> deliveryPlatforms = new List<string> { "Swiggy", "Zomato", "Own Delivery" };
+        /// <summary>
         /// Kept apart from groupGrids so RefreshTableButtonColor can reach the dine-in grid
         /// directly; it stays null until SetupLayout has run.
         /// </summary>
@@ -73,6 +79,15 @@ namespace POS3
             editMenu.DropDownItems.Add("Add Item", null, (s, e) => new ItemForm().ShowDialog());
             editMenu.DropDownItems.Add("Business Info", null, (s, e) => new BusinessInfoForm().ShowDialog());
             editMenu.DropDownItems.Add("Currency Symbol", null, (s, e) => new CurrencyForm().ShowDialog());
+            editMenu.DropDownItems.Add("Table Setup", null, (s, e) =>
+            {
+                var config = new SetTableConfigForm();
+                if (config.ShowDialog() == DialogResult.OK)
+                {
+                    tableNameMap = config.TableNameMap;
+                    SetupLayout();
+                }
+            });
             menuStrip.Items.Add(editMenu);
 
             // Accounts Menu
@@ -139,6 +154,10 @@ namespace POS3
             {
                 string group = groupNames[g];
                 Color bgColor = groupColors[g];
+                List<string> names = tableNameMap.Where(t => t.Value == group).Select(t => t.Key).ToList();
+                if (names.Count == 0)
+                    names = Enumerable.Range(1, 10).Select(i => group + " " + i).ToList();
+                int rows = (names.Count + 1) / 2;
 
                 Panel panel = new Panel
                 {
@@ -172,7 +191,7 @@ namespace POS3
                 TableLayoutPanel grid = new TableLayoutPanel
                 {
                     Dock = DockStyle.Fill,
-                    RowCount = 5,
+                    RowCount = rows,
                     ColumnCount = 2,
                     Padding = new Padding(5)
                 };
@@ -186,23 +205,24 @@ namespace POS3
 
                 for (int colIndex = 0; colIndex < 2; colIndex++)
                     grid.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
-                for (int rowIndex = 0; rowIndex < 5; rowIndex++)
-                    grid.RowStyles.Add(new RowStyle(SizeType.Percent, 20F));
+                for (int rowIndex = 0; rowIndex < rows; rowIndex++)
+                    grid.RowStyles.Add(new RowStyle(SizeType.Percent, 100F / rows));
 
                 // The counter runs row by row, two per row, so row 0 holds slots 1–2 and row 4
                 // holds 9–10 in each group.
-                int counter = 1;
-                for (int row = 0; row < 5; row++)
+                int counter = 0;
+                for (int row = 0; row < rows; row++)
                 {
-                    for (int col = 0; col < 2; col++)
+                    for (int col = 0; col < 2 && counter < names.Count; col++)
                     {
                         // The slot name is the key for every dictionary and also the button Tag;
                         // the lookups that match buttons depend on these being the same string.
-                        string tableName = group + " " + counter++;
+                        string tableName = names[counter++];
 
                         tableStatuses[tableName] = TableStatus.Vacant;
                         tableBillItems[tableName] = new List<BillItem>();
                         tableGroups[tableName] = group;
+                        deliveryPlatformPerTable[tableName] = "";
 
                         Button btn = new Button
                         {
@@ -270,7 +290,15 @@ namespace POS3
             // The same list object is handed to OrderForm, so changes made there persist for the
             // slot between openings.
             List<BillItem> items = tableBillItems[tableName];
-            OrderForm orderForm = new OrderForm(tableName, items);
+            // A delivery order asks for its platform when it starts; Cancel opens no order.
+            if (tableGroups[tableName] == "Delivery" && items.Count == 0)
+            {
+                var selector = new DeliverySelectorForm(deliveryPlatforms);
+                if (selector.ShowDialog() != DialogResult.OK)
+                    return;
+                deliveryPlatformPerTable[tableName] = selector.SelectedPlatform;
+            }
+            OrderForm orderForm = new OrderForm(tableName, items, deliveryPlatformPerTable[tableName]);
             orderForm.Owner = this;
             // Runs after the dialog closes. A paid slot or an empty bill becomes Vacant, an unpaid
             // one stays Unpaid, and anything else becomes Occupied.

@@ -272,6 +272,7 @@ namespace POS3
 
                 if (result == DialogResult.Yes)
                 {
+                    DatabaseHelper.DeleteLedgerEntry(id);
                     LoadLedger();
                 }
             }
