@@ -127,4 +127,50 @@ public class OrderTests
         Assert.Equal(1, barPages);
         main.Close();
     }
+
+    [Fact]
+    public void Delivery_slot_asks_the_platform_and_the_paid_bill_keeps_it()
+    {
+        var main = MainWithMenu();
+        var cancelled = Ui.Run(() => Slot(main, "Delivery 2").PerformClick(), selector => Ui.Click(selector, "Cancel"));
+        Assert.IsType<DeliverySelectorForm>(cancelled.Single());
+
+        var seen = Ui.Run(() => Slot(main, "Delivery 1").PerformClick(),
+            selector => Ui.Click(selector, "Zomato"),
+            order =>
+            {
+                Ui.Click(order, "Drinks");
+                Ui.Click(order, "Tea");
+                Ui.Run(() => Ui.Click(order, "💳"), payment => Ui.Click(payment, "💵 CASH"), paid => paid.Close());
+                order.Close();
+            });
+        Assert.IsType<OrderForm>(seen[1]);
+        Assert.Equal("Zomato", Ui.Scalar("SELECT DeliveryPlatform FROM Bills"));
+        main.Close();
+    }
+
+    [Fact]
+    public void Table_setup_renames_the_slots_of_a_group_and_a_renamed_slot_takes_orders()
+    {
+        var main = MainWithMenu();
+        Ui.Run(() => Ui.Menu(main, "Edit", "Table Setup"), config =>
+        {
+            Ui.All<NumericUpDown>(config).First().Value = 3;
+            Ui.All<TextBox>(config).ElementAt(1).Text = " Garden ";
+            Ui.Click(config, "Save");
+        });
+        var tables = Ui.All<Button>(main).Where(b => main.TableStatuses.ContainsKey((string)b.Tag)).ToList();
+        Assert.Equal(new[] { "Table 1", "Garden", "Table 3" }, tables.Take(3).Select(b => b.Text));
+        Assert.Equal(33, Ui.All<Button>(main).Count());
+        Assert.Equal(1, Ui.All<TableLayoutPanel>(main).Count(p => p.Controls.Contains(Slot(main, "Garden")) && p.GetRow(Slot(main, "Garden")) == 0));
+
+        Ui.Run(() => Slot(main, "Garden").PerformClick(), order =>
+        {
+            Ui.Click(order, "Drinks");
+            Ui.Click(order, "Coffee");
+            Ui.Click(order, "⬅️");
+        });
+        Assert.Equal(Color.Gold, Slot(main, "Garden").BackColor);
+        main.Close();
+    }
 }

@@ -62,6 +62,7 @@ public class PaymentTests
         Assert.Equal(1L, Ui.Scalar("SELECT COUNT(*) FROM Bills"));
         Assert.Equal(126.0, Ui.Scalar("SELECT Total FROM Bills"));
         Assert.Equal("Cash", Ui.Scalar("SELECT PaymentMethod FROM Bills"));
+        Assert.Equal("", Ui.Scalar("SELECT DeliveryPlatform FROM Bills"));
         Assert.Equal(2L, Ui.Scalar("SELECT Quantity FROM BillItems WHERE Name = 'Roti'"));
         Assert.Equal(140.0, Ui.Scalar("SELECT SUM(Quantity * Price) FROM BillItems"));
         Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), ((string)Ui.Scalar("SELECT Date FROM Bills")).Substring(0, 10));

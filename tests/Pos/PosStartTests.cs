@@ -80,19 +80,30 @@ public class PosStartTests
     public void Logout_asks_for_login_again_and_Exit_closes_the_windows()
     {
         Ui.FreshDatabase();
-        var main = new Form1();
-        main.Show();
-        Ui.Run(() => Ui.Menu(main, "File", "Logout"), login =>
+        Ui.OnOwnThread(() =>
         {
-            var boxes = Ui.All<TextBox>(login).ToList();
-            boxes[0].Text = "admin";
-            boxes[1].Text = "admin";
-            Ui.Click(login, "🔓 Login");
+            var main = new Form1();
+            main.Show();
+            Ui.Run(() => Ui.Menu(main, "File", "Logout"), login =>
+            {
+                var boxes = Ui.All<TextBox>(login).ToList();
+                boxes[0].Text = "admin";
+                boxes[1].Text = "admin";
+                Ui.Click(login, "🔓 Login");
+            });
+            Assert.False(main.Visible);
+            var next = Application.OpenForms.OfType<Form1>().Single(f => f.Visible);
+            Assert.NotSame(main, next);
+            // Exit quits the message loop of the thread's main form, so it runs inside one.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                Ui.Menu(next, "File", "Exit");
+            };
+            timer.Start();
+            Application.Run(next);
+            Assert.DoesNotContain(Application.OpenForms.OfType<Form1>(), f => f.Visible);
         });
-        Assert.False(main.Visible);
-        var next = Application.OpenForms.OfType<Form1>().Single(f => f.Visible);
-        Assert.NotSame(main, next);
-        Ui.OnOwnThread(() => Ui.Run(() => Ui.Menu(next, "File", "Exit")));
-        Assert.DoesNotContain(Application.OpenForms.OfType<Form1>(), f => f.Visible);
     }
 }

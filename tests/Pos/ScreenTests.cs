@@ -323,4 +323,51 @@ public class ScreenTests
         Assert.True(DatabaseHelper.ValidateLogin("admin", "new1", out _));
         main.Close();
     }
+
+    [Fact]
+    public void Ledger_deletes_the_selected_entry_after_yes()
+    {
+        var main = Main();
+        DatabaseHelper.AddLedgerEntry(DateTime.Today, "Rent", 500m, "Debit", "");
+        DatabaseHelper.AddLedgerEntry(DateTime.Today, "Sales", 200m, "Credit", "");
+        Ui.Run(() => Ui.Menu(main, "Accounts", "Ledger"), form =>
+        {
+            var grid = Grid(form);
+            grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Particular"].Value == "Rent").Selected = true;
+            Ui.Run(() => Ui.Click(form, "🗑️ Delete Selected"), box => Ui.Answer(box, "No"));
+            Assert.Equal(2, grid.Rows.Count);
+            Ui.Run(() => Ui.Click(form, "🗑️ Delete Selected"), box => Ui.Answer(box, "Yes"));
+            Assert.Equal(new[] { "Sales" }, Column(form, "Particular"));
+            Assert.Contains(Ui.All<Label>(form), l => l.Text == "📈 Profit: ₹200.00");
+            form.Close();
+        });
+        Assert.Equal(1, DatabaseHelper.GetLedgerEntries().Rows.Count);
+        main.Close();
+    }
+
+    [Fact]
+    public void A_bill_row_of_the_accounts_summary_opens_its_items()
+    {
+        var main = Main();
+        DatabaseHelper.SaveBill(new List<BillItem> { new BillItem { Name = "Tea", Price = 10m, Quantity = 3 } }, 30m, "Card", "");
+        DatabaseHelper.AddLedgerEntry(DateTime.Today, "Rent", 500m, "Debit", "Bank");
+        var details = new List<Form>();
+        var items = new List<string>();
+        Ui.Run(() => Ui.Menu(main, "Reports", "Accounts Summary"), form =>
+        {
+            var grid = Grid(form);
+            var doubleClick = typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            int billRow = Column(form, "Type").IndexOf("Bill Payment");
+            details = Ui.Run(() => doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, billRow) }), detail =>
+            {
+                items = Column(detail, "Item").Concat(Column(detail, "Total")).ToList();
+                detail.Close();
+            });
+            details.AddRange(Ui.Run(() => doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 1 - billRow) })));
+            form.Close();
+        });
+        Assert.IsType<BillDetailForm>(details.Single());
+        Assert.Equal(new[] { "Tea", "30" }, items);
+        main.Close();
+    }
 }

@@ -94,8 +94,9 @@ internal static class Ui
     }
 
     /// <summary>
-    /// Runs a test body that ends in Application.Exit on a thread of its own: under Mono the quit
-    /// stays with the thread's message queue and would end every later modal loop on it.
+    /// Runs a test body that ends in Application.Exit on a thread of its own, inside the message
+    /// loop of its main form: under Mono the quit stays in the queue it was posted to and would
+    /// end every later modal loop there.
     /// </summary>
     public static void OnOwnThread(Action body)
     {
