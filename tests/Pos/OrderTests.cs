@@ -21,8 +21,6 @@ public class OrderTests
         return main;
     }
 
-    private static Button Slot(Form1 main, string name) => Ui.All<Button>(main).Single(b => (string)b.Tag == name);
-
     private static string Total(Form order) => Ui.All<Label>(order).Single(l => l.Text.StartsWith("TOTAL")).Text;
 
     private static Label Line(Form order, string name) => Ui.All<Label>(order).Single(l => l.Text == name);
@@ -33,13 +31,13 @@ public class OrderTests
     public void Items_fill_the_bill_and_the_slot_keeps_it()
     {
         var main = MainWithMenu();
-        var seen = Ui.Run(() => Slot(main, "Table 1").PerformClick(), order =>
+        var seen = Ui.Run(() => Ui.Slot(main, "Table 1").PerformClick(), order =>
         {
             Assert.Same(main, order.Owner);
             Ui.Click(order, "Drinks");
             Ui.Click(order, "Tea");
             Assert.Equal(TableStatus.Occupied, main.TableStatuses["Table 1"]);
-            Assert.Equal(Color.Gold, Slot(main, "Table 1").BackColor);
+            Assert.Equal(Color.Gold, Ui.Slot(main, "Table 1").BackColor);
             Ui.Click(order, "Tea");
             Ui.Click(order, "Coffee");
             Assert.Equal("x2", Quantity(order, "Tea"));
@@ -57,9 +55,9 @@ public class OrderTests
         });
         Assert.IsType<OrderForm>(seen.Single());
         Assert.Equal(TableStatus.Occupied, main.TableStatuses["Table 1"]);
-        Assert.Equal(Color.Gold, Slot(main, "Table 1").BackColor);
+        Assert.Equal(Color.Gold, Ui.Slot(main, "Table 1").BackColor);
 
-        Ui.Run(() => Slot(main, "Table 1").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Table 1").PerformClick(), order =>
         {
             Assert.Equal("x2", Quantity(order, "Tea"));
             Assert.Equal("TOTAL: ₹20.00", Total(order));
@@ -72,7 +70,7 @@ public class OrderTests
     public void Leaving_with_an_empty_bill_frees_the_slot()
     {
         var main = MainWithMenu();
-        Ui.Run(() => Slot(main, "Outsider 2").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Outsider 2").PerformClick(), order =>
         {
             Ui.Click(order, "Drinks");
             Ui.Click(order, "Tea");
@@ -81,7 +79,7 @@ public class OrderTests
             Ui.Click(order, "⬅️");
         });
         Assert.Equal(TableStatus.Vacant, main.TableStatuses["Outsider 2"]);
-        Assert.Equal(Color.LightGreen, Slot(main, "Outsider 2").BackColor);
+        Assert.Equal(Color.LightGreen, Ui.Slot(main, "Outsider 2").BackColor);
         main.Close();
     }
 
@@ -90,7 +88,7 @@ public class OrderTests
     {
         var main = MainWithMenu();
         var dialogs = new List<Form>();
-        Ui.Run(() => Slot(main, "Table 2").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Table 2").PerformClick(), order =>
         {
             Ui.Click(order, "Drinks");
             Ui.Click(order, "Tea");
@@ -115,7 +113,7 @@ public class OrderTests
     {
         var main = MainWithMenu();
         int kitchenPages = 0, barPages = 0;
-        Ui.Run(() => Slot(main, "Table 3").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Table 3").PerformClick(), order =>
         {
             Ui.Click(order, "Drinks");
             Ui.Click(order, "Tea");
@@ -132,10 +130,10 @@ public class OrderTests
     public void Delivery_slot_asks_the_platform_and_the_paid_bill_keeps_it()
     {
         var main = MainWithMenu();
-        var cancelled = Ui.Run(() => Slot(main, "Delivery 2").PerformClick(), selector => Ui.Click(selector, "Cancel"));
+        var cancelled = Ui.Run(() => Ui.Slot(main, "Delivery 2").PerformClick(), selector => Ui.Click(selector, "Cancel"));
         Assert.IsType<DeliverySelectorForm>(cancelled.Single());
 
-        var seen = Ui.Run(() => Slot(main, "Delivery 1").PerformClick(),
+        var seen = Ui.Run(() => Ui.Slot(main, "Delivery 1").PerformClick(),
             selector => Ui.Click(selector, "Zomato"),
             order =>
             {
@@ -162,15 +160,15 @@ public class OrderTests
         var tables = Ui.All<Button>(main).Where(b => main.TableStatuses.ContainsKey((string)b.Tag)).ToList();
         Assert.Equal(new[] { "Table 1", "Garden", "Table 3" }, tables.Take(3).Select(b => b.Text));
         Assert.Equal(33, Ui.All<Button>(main).Count());
-        Assert.Equal(1, Ui.All<TableLayoutPanel>(main).Count(p => p.Controls.Contains(Slot(main, "Garden")) && p.GetRow(Slot(main, "Garden")) == 0));
+        Assert.Equal(1, Ui.All<TableLayoutPanel>(main).Count(p => p.Controls.Contains(Ui.Slot(main, "Garden")) && p.GetRow(Ui.Slot(main, "Garden")) == 0));
 
-        Ui.Run(() => Slot(main, "Garden").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Garden").PerformClick(), order =>
         {
             Ui.Click(order, "Drinks");
             Ui.Click(order, "Coffee");
             Ui.Click(order, "⬅️");
         });
-        Assert.Equal(Color.Gold, Slot(main, "Garden").BackColor);
+        Assert.Equal(Color.Gold, Ui.Slot(main, "Garden").BackColor);
         main.Close();
     }
 }

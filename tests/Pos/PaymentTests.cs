@@ -19,8 +19,6 @@ public class PaymentTests
         return main;
     }
 
-    private static Button Slot(Form1 main, string name) => Ui.All<Button>(main).Single(b => (string)b.Tag == name);
-
     private static TextBox Discount(Form payment) => Ui.All<TextBox>(payment).First();
 
     private static TextBox Payable(Form payment) => Ui.All<TextBox>(payment).Last();
@@ -31,7 +29,7 @@ public class PaymentTests
         var main = MainWithMenu();
         string paidMessage = null;
         TableStatus afterPay = TableStatus.Vacant;
-        Ui.Run(() => Slot(main, "Takeaway 1").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Takeaway 1").PerformClick(), order =>
         {
             Ui.Click(order, "Meals");
             Ui.Click(order, "Thali");
@@ -74,7 +72,7 @@ public class PaymentTests
     {
         var main = MainWithMenu();
         var dialogs = new List<Form>();
-        Ui.Run(() => Slot(main, "Table 4").PerformClick(), order =>
+        Ui.Run(() => Ui.Slot(main, "Table 4").PerformClick(), order =>
         {
             dialogs = Ui.Run(() => Ui.Click(order, "💳"), box =>
             {

@@ -48,6 +48,8 @@ internal static class Ui
 
     public static void Click(Control root, string text) => Find<Button>(root, text).PerformClick();
 
+    public static Button Slot(Form1 main, string name) => All<Button>(main).Single(b => (string)b.Tag == name);
+
     /// <summary>Raises Click on a control that has no PerformClick, such as a bill line's label.</summary>
     public static void RaiseClick(Control control)
     {
