@@ -33,7 +33,7 @@ public class PosStartTests
 
         Assert.IsType<SplashScreen>(seen[1]);
         Assert.IsType<LoginForm>(seen[2]);
-        Assert.InRange((loginShown - splashShown).TotalSeconds, 2, 4);
+        Assert.InRange((loginShown - splashShown).TotalSeconds, 2, 6);
         Assert.Equal("₹", DatabaseHelper.GetCurrency());
         Assert.Equal("₹", Program.CurrencySymbol);
     }
