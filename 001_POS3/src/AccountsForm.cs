@@ -94,7 +94,7 @@ btnPrint.Click += (s, e) =>
     {
         Document = printDoc
     };
-    previewDialog.ShowDialog();
+    using (previewDialog) previewDialog.ShowDialog();
 };
 
 table.Controls.Add(printPanel, 0, 1);
@@ -119,7 +119,7 @@ dgvAccounts.CellDoubleClick += (s, e) =>
     if (e.RowIndex < 0) return;
     DataGridViewRow row = dgvAccounts.Rows[e.RowIndex];
     if (row.Cells["Type"].Value?.ToString() == "Bill Payment")
-        new BillDetailForm(row.Cells["Date"].Value.ToString(), row.Cells["Notes"].Value.ToString()).ShowDialog();
+        using (var detail = new BillDetailForm(row.Cells["Date"].Value.ToString(), row.Cells["Notes"].Value.ToString())) detail.ShowDialog();
 };
 
 // === Totals Label ===

@@ -59,46 +59,46 @@ namespace POS3
             ToolStripMenuItem fileMenu = new ToolStripMenuItem("File");
             if (string.IsNullOrEmpty(Program.CurrentUser))
             {
-                fileMenu.DropDownItems.Add("Login", null, (s, e) => new LoginForm().ShowDialog());
+                fileMenu.DropDownItems.Add("Login", null, (s, e) => { using (var login = new LoginForm()) login.ShowDialog(); });
             }
             // Hides this window while the login dialog runs, then closes it whatever the login
             // result was.
             fileMenu.DropDownItems.Add("Logout", null, (s, e) =>
             {
                 this.Hide();
-                new LoginForm().ShowDialog();
+                using (var login = new LoginForm()) login.ShowDialog();
                 this.Close();
             });
-            fileMenu.DropDownItems.Add("User Management", null, (s, e) => new UserManagementForm().ShowDialog());
+            fileMenu.DropDownItems.Add("User Management", null, (s, e) => { using (var form = new UserManagementForm()) form.ShowDialog(); });
             fileMenu.DropDownItems.Add("Exit", null, (s, e) => Application.Exit());
             menuStrip.Items.Add(fileMenu);
 
             // Edit Menu
             ToolStripMenuItem editMenu = new ToolStripMenuItem("Edit");
-            editMenu.DropDownItems.Add("Add Category", null, (s, e) => new CategoryForm().ShowDialog());
-            editMenu.DropDownItems.Add("Add Item", null, (s, e) => new ItemForm().ShowDialog());
-            editMenu.DropDownItems.Add("Business Info", null, (s, e) => new BusinessInfoForm().ShowDialog());
-            editMenu.DropDownItems.Add("Currency Symbol", null, (s, e) => new CurrencyForm().ShowDialog());
+            editMenu.DropDownItems.Add("Add Category", null, (s, e) => { using (var form = new CategoryForm()) form.ShowDialog(); });
+            editMenu.DropDownItems.Add("Add Item", null, (s, e) => { using (var form = new ItemForm()) form.ShowDialog(); });
+            editMenu.DropDownItems.Add("Business Info", null, (s, e) => { using (var form = new BusinessInfoForm()) form.ShowDialog(); });
+            editMenu.DropDownItems.Add("Currency Symbol", null, (s, e) => { using (var form = new CurrencyForm()) form.ShowDialog(); });
             editMenu.DropDownItems.Add("Table Setup", null, (s, e) =>
             {
-                var config = new SetTableConfigForm();
-                if (config.ShowDialog() == DialogResult.OK)
-                {
-                    tableNameMap = config.TableNameMap;
-                    SetupLayout();
-                }
+                using (var config = new SetTableConfigForm())
+                    if (config.ShowDialog() == DialogResult.OK)
+                    {
+                        tableNameMap = config.TableNameMap;
+                        SetupLayout();
+                    }
             });
             menuStrip.Items.Add(editMenu);
 
             // Accounts Menu
             ToolStripMenuItem accountsMenu = new ToolStripMenuItem("Accounts");
-            accountsMenu.DropDownItems.Add("Ledger", null, (s, e) => new LedgerForm().ShowDialog());
+            accountsMenu.DropDownItems.Add("Ledger", null, (s, e) => { using (var form = new LedgerForm()) form.ShowDialog(); });
             menuStrip.Items.Add(accountsMenu);
 
             // Reports Menu
             ToolStripMenuItem reportmenu = new ToolStripMenuItem("Reports");
-            reportmenu.DropDownItems.Add("Sales Report", null, (s, e) => new ReportForm().ShowDialog());
-            reportmenu.DropDownItems.Add("Accounts Summary", null, (s, e) => new AccountsForm().ShowDialog());
+            reportmenu.DropDownItems.Add("Sales Report", null, (s, e) => { using (var form = new ReportForm()) form.ShowDialog(); });
+            reportmenu.DropDownItems.Add("Accounts Summary", null, (s, e) => { using (var form = new AccountsForm()) form.ShowDialog(); });
             menuStrip.Items.Add(reportmenu);
 
             // Help Menu
@@ -112,11 +112,11 @@ namespace POS3
                     return;
                 }
 
-                new ActivationForm().ShowDialog();
+                using (var form = new ActivationForm()) form.ShowDialog();
             };
             helpMenu.DropDownItems.Add(activateMenu);
-            helpMenu.DropDownItems.Add("User Guide", null, (s, e) => new HelpGuideForm().ShowDialog());
-            helpMenu.DropDownItems.Add("About", null, (s, e) => new AboutForm().ShowDialog());
+            helpMenu.DropDownItems.Add("User Guide", null, (s, e) => { using (var form = new HelpGuideForm()) form.ShowDialog(); });
+            helpMenu.DropDownItems.Add("About", null, (s, e) => { using (var form = new AboutForm()) form.ShowDialog(); });
             helpMenu.DropDownItems.Add("Contact", null, (s, e) =>
                 MessageBox.Show("📞 123-456-7890\n📧 support@jaldaria.com", "Contact Info"));
             menuStrip.Items.Add(helpMenu);
@@ -293,10 +293,12 @@ namespace POS3
             // A delivery order asks for its platform when it starts; Cancel opens no order.
             if (tableGroups[tableName] == "Delivery" && items.Count == 0)
             {
-                var selector = new DeliverySelectorForm(deliveryPlatforms);
-                if (selector.ShowDialog() != DialogResult.OK)
-                    return;
-                deliveryPlatformPerTable[tableName] = selector.SelectedPlatform;
+                using (var selector = new DeliverySelectorForm(deliveryPlatforms))
+                {
+                    if (selector.ShowDialog() != DialogResult.OK)
+                        return;
+                    deliveryPlatformPerTable[tableName] = selector.SelectedPlatform;
+                }
             }
             OrderForm orderForm = new OrderForm(tableName, items, deliveryPlatformPerTable[tableName]);
             orderForm.Owner = this;
@@ -313,7 +315,7 @@ namespace POS3
                 else
                     UpdateTableStatus(tableName, TableStatus.Occupied);
             };
-            orderForm.ShowDialog();
+            using (orderForm) orderForm.ShowDialog();
 
             // Covers the dine-in group only; the other groups were already recoloured in the
             // FormClosed handler.

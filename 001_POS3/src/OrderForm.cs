@@ -158,7 +158,7 @@ namespace POS3
         {
             MessageBox.Show("🚫 Activation required to print the bill.\nPlease activate your product first.",
                             "Not Activated", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-            new ActivationForm().ShowDialog();
+            using (var activation = new ActivationForm()) activation.ShowDialog();
             return;
         }
 
@@ -168,7 +168,7 @@ namespace POS3
         printDocumentCustomer.PrintPage += PrintCustomerBill;
 
         var preview = new PrintPreviewDialog { Document = printDocumentCustomer };
-        preview.ShowDialog();
+        using (preview) preview.ShowDialog();
 
         if (this.Owner is Form1 mainForm)
         {
@@ -191,14 +191,14 @@ namespace POS3
     printDocumentKOT.PrintPage += PrintKOTBill;
     printDocumentKOT.DefaultPageSettings.PaperSize = new PaperSize("KOT", 280, 1000);
     var kotPreview = new PrintPreviewDialog { Document = printDocumentKOT };
-    kotPreview.ShowDialog();
+    using (kotPreview) kotPreview.ShowDialog();
     }),
     CreateBillButton("🍷 BAR", () => {
     printDocumentBAR.PrintPage -= PrintBARBill;
     printDocumentBAR.PrintPage += PrintBARBill;
     printDocumentBAR.DefaultPageSettings.PaperSize = new PaperSize("BAR", 280, 1000);
     var barPreview = new PrintPreviewDialog { Document = printDocumentBAR };
-    barPreview.ShowDialog();
+    using (barPreview) barPreview.ShowDialog();
     }),
     CreateBillButton("💳", () => {
         // Paying is refused on an empty bill, so PaymentForm never opens with a zero total from
@@ -272,7 +272,7 @@ namespace POS3
             }));
         };
 
-        paymentForm.ShowDialog();
+        using (paymentForm) paymentForm.ShowDialog();
 }),
         CreateBillButton("⬅️", () => {
             if (this.Owner is Form1 mainForm)

@@ -86,7 +86,7 @@ namespace POS3
                 Width = 120,
                 BackColor = Color.LightGreen
             };
-            printBtn.Click += (s, e) => new PrintPreviewDialog { Document = printDoc }.ShowDialog();
+            printBtn.Click += (s, e) => { using (var preview = new PrintPreviewDialog { Document = printDoc }) preview.ShowDialog(); };
             layout.Controls.Add(printBtn, 0, 1);
 
             // Report Grid

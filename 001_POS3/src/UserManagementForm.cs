@@ -78,7 +78,7 @@ namespace POS3
                 Size = new Size(240, 50),
                 BackColor = Color.LightSkyBlue
             };
-            btnChangePassword.Click += (s, e) => new ChangePasswordForm().ShowDialog();
+            btnChangePassword.Click += (s, e) => { using (var form = new ChangePasswordForm()) form.ShowDialog(); };
             this.Controls.Add(btnChangePassword);
 
             dgvUsers = new DataGridView()
