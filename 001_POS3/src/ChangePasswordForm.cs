@@ -63,6 +63,12 @@ namespace POS3
                 return;
             }
 
+            if (newPass == "")
+            {
+                lblStatus.Text = "❌ New password cannot be empty.";
+                return;
+            }
+
             string dbPath = Path.Combine(Application.StartupPath, "data.db");
             using (var conn = new SQLiteConnection($"Data Source={dbPath};Version=3;"))
             {
@@ -72,14 +78,14 @@ namespace POS3
                 verifyCmd.Parameters.AddWithValue("@user", Program.CurrentUser);
                 var result = verifyCmd.ExecuteScalar()?.ToString();
 
-                if (result != oldPass)
+                if (!DatabaseHelper.VerifyPassword(oldPass, result))
                 {
                     lblStatus.Text = "❌ Old password is incorrect.";
                     return;
                 }
 
                 var updateCmd = new SQLiteCommand("UPDATE Users SET Password = @new WHERE Username = @user", conn);
-                updateCmd.Parameters.AddWithValue("@new", newPass);
+                updateCmd.Parameters.AddWithValue("@new", DatabaseHelper.HashPassword(newPass));
                 updateCmd.Parameters.AddWithValue("@user", Program.CurrentUser);
                 updateCmd.ExecuteNonQuery();
 

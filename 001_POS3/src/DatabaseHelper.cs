@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Security.Cryptography;
 using System.Windows.Forms;
 
 namespace POS3
@@ -59,6 +60,9 @@ namespace POS3
                 CREATE TABLE IF NOT EXISTS Ledger (Id INTEGER PRIMARY KEY AUTOINCREMENT, Date TEXT, Particular TEXT, Amount REAL, Type TEXT, Notes TEXT);
                 CREATE TABLE IF NOT EXISTS Settings (Key TEXT PRIMARY KEY, Value TEXT);
                 INSERT INTO Users (Username, Password, Role) SELECT 'admin', 'admin', 'Admin' WHERE NOT EXISTS (SELECT 1 FROM Users);");
+            // Passwords still in plain text (the first admin, or an older data.db) are hashed here.
+            foreach (var (user, password) in Query("SELECT Username, Password FROM Users WHERE Password NOT LIKE 'pbkdf2$%'", r => (r.GetString(0), r.GetString(1))))
+                Execute("UPDATE Users SET Password = @pass WHERE Username = @user", ("@pass", HashPassword(password)), ("@user", user));
         }
 
         // ✅ Settings: currency, activation, business info
@@ -94,13 +98,34 @@ namespace POS3
             SaveSetting("GSTIN", gstin);
         }
 
-        // ✅ Users
+        // ✅ Users: passwords are kept as "pbkdf2$salt$hash", never as typed
+        public static string HashPassword(string password)
+        {
+            var salt = new byte[16];
+            using (var random = RandomNumberGenerator.Create())
+                random.GetBytes(salt);
+            return HashPassword(password, salt);
+        }
+
+        private static string HashPassword(string password, byte[] salt)
+        {
+            using (var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 10000, HashAlgorithmName.SHA256))
+                return "pbkdf2$" + Convert.ToBase64String(salt) + "$" + Convert.ToBase64String(pbkdf2.GetBytes(32));
+        }
+
+        public static bool VerifyPassword(string password, string stored)
+        {
+            var parts = (stored ?? "").Split('$');
+            return parts.Length == 3 && parts[0] == "pbkdf2" && HashPassword(password, Convert.FromBase64String(parts[1])) == stored;
+        }
+
         public static bool ValidateLogin(string username, string password, out string role)
         {
-            var roles = Query("SELECT Role FROM Users WHERE Username = @user AND Password = @pass", r => r.GetString(0),
-                ("@user", username), ("@pass", password));
-            role = roles.Count > 0 ? roles[0] : "";
-            return roles.Count > 0;
+            var users = Query("SELECT Password, Role FROM Users WHERE Username = @user", r => (Password: r.GetString(0), Role: r.GetString(1)),
+                ("@user", username));
+            bool valid = users.Count > 0 && VerifyPassword(password, users[0].Password);
+            role = valid ? users[0].Role : "";
+            return valid;
         }
 
         public static DataTable GetUsers()
@@ -114,7 +139,7 @@ namespace POS3
         public static void AddUser(string username, string password, string role)
         {
             Execute("INSERT OR IGNORE INTO Users (Username, Password, Role) VALUES (@user, @pass, @role)",
-                ("@user", username), ("@pass", password), ("@role", role));
+                ("@user", username), ("@pass", HashPassword(password)), ("@role", role));
         }
 
         public static void DeleteUser(string username) => Execute("DELETE FROM Users WHERE Username = @user", ("@user", username));
