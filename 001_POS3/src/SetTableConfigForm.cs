@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -67,7 +68,9 @@ namespace POS3
         /// </summary>
         private void AddTextBoxes(FlowLayoutPanel flow, NumericUpDown count, string prefix)
         {
+            var oldBoxes = flow.Controls.Cast<Control>().ToList();
             flow.Controls.Clear();
+            oldBoxes.ForEach(box => { var font = box.Font; box.Dispose(); font.Dispose(); });
             for (int i = 1; i <= count.Value; i++)
             {
                 flow.Controls.Add(new TextBox
@@ -121,10 +124,10 @@ namespace POS3
             flowOutsider = CreateGroupPanel("Outsider", out countOutsider, countOutsider_ValueChanged);
             flowTakeaway = CreateGroupPanel("Takeaway", out countTakeaway, countTakeaway_ValueChanged);
 
-            layout.Controls.Add(flowTable.Parent, 0, 0);
-            layout.Controls.Add(flowDelivery.Parent, 1, 0);
-            layout.Controls.Add(flowOutsider.Parent, 2, 0);
-            layout.Controls.Add(flowTakeaway.Parent, 3, 0);
+            layout.Controls.Add(flowTable.Parent.Parent, 0, 0);
+            layout.Controls.Add(flowDelivery.Parent.Parent, 1, 0);
+            layout.Controls.Add(flowOutsider.Parent.Parent, 2, 0);
+            layout.Controls.Add(flowTakeaway.Parent.Parent, 3, 0);
 
             btnSave = new Button { Text = "Save", Width = 150, Height = 45, Font = new Font("Segoe UI", 12, FontStyle.Bold), BackColor = Color.LightGreen };
             btnSave.Click += btnSave_Click;
@@ -151,8 +154,8 @@ namespace POS3
 
         /// <summary>
         /// The returned flow panel's Parent chain leads to the bordered outer panel that is placed
-        /// in the grid. Counter starts at 2, and the ValueChanged handler is attached only after
-        /// that value is set, so no boxes are created until the count changes.
+        /// in the grid. Counter starts at 2, with that many boxes; the ValueChanged handler rebuilds
+        /// them when the count changes.
         /// </summary>
         private FlowLayoutPanel CreateGroupPanel(string title, out NumericUpDown counter, EventHandler onValueChanged)
         {
@@ -225,6 +228,7 @@ namespace POS3
             innerLayout.Controls.Add(countPanel, 0, 0);
             innerLayout.Controls.Add(flow, 0, 1);
             panel.Controls.Add(innerLayout);
+            AddTextBoxes(flow, counter, title);
 
             return flow;
         }
