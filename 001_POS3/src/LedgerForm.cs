@@ -158,11 +158,12 @@ namespace POS3
             // Must come after lblTotals and lblPnL are created, because LoadLedger writes to both.
             LoadLedger();
 
-            // Only the width is recomputed here; the anchors already stretch the grid with the
-            // form.
+            // The grid keeps 60 px below it for the totals, which follow its bottom edge.
             this.Resize += (s, e) =>
             {
                 dgvLedger.Width = this.ClientSize.Width - 100;
+                dgvLedger.Height = this.ClientSize.Height - 480;
+                lblTotals.Top = dgvLedger.Bottom + 20;
             };
         }
 
