@@ -119,7 +119,8 @@ dgvAccounts.CellDoubleClick += (s, e) =>
     if (e.RowIndex < 0) return;
     DataGridViewRow row = dgvAccounts.Rows[e.RowIndex];
     if (row.Cells["Type"].Value?.ToString() == "Bill Payment")
-        using (var detail = new BillDetailForm(row.Cells["Date"].Value.ToString(), row.Cells["Notes"].Value.ToString())) detail.ShowDialog();
+        using (var detail = new BillDetailForm(row.Cells["Date"].Value.ToString(), row.Cells["Notes"].Value.ToString()))
+            if (!detail.IsDisposed) detail.ShowDialog(); // a form that found no bill has closed itself
 };
 
 // === Totals Label ===
@@ -207,9 +208,9 @@ toDate.Value = DateTime.Today;
         private void PrintDoc_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 {
     // Setup fonts
-    Font titleFont = new Font("Segoe UI", 14, FontStyle.Bold);
-    Font subFont = new Font("Segoe UI", 10);
-    Font rowFont = new Font("Segoe UI", 9);
+    using Font titleFont = new Font("Segoe UI", 14, FontStyle.Bold);
+    using Font subFont = new Font("Segoe UI", 10);
+    using Font rowFont = new Font("Segoe UI", 9);
 
     int y = 20;
     int pageWidth = e.MarginBounds.Left;
@@ -228,7 +229,7 @@ toDate.Value = DateTime.Today;
     string headerImage = System.IO.Path.Combine(Application.StartupPath, "logo.png");
     if (System.IO.File.Exists(headerImage))
 {
-    System.Drawing.Image logo = System.Drawing.Image.FromFile(headerImage);
+    using System.Drawing.Image logo = System.Drawing.Image.FromFile(headerImage);
     e.Graphics.DrawImage(logo, pageWidth + (pageRight - pageWidth) / 2 - 40, y, 80, 80);
     y += 90;
 }
@@ -326,7 +327,7 @@ Rectangle boxBalance = new Rectangle(e.MarginBounds.Left + 2 * boxWidth, totalY,
     e.Graphics.DrawRectangle(Pens.Black, boxBalance);
 
     // ✍️ Print Amounts (Centered)
-    Font totalFont = new Font("Segoe UI", 10, FontStyle.Bold);
+    using Font totalFont = new Font("Segoe UI", 10, FontStyle.Bold);
 
     var leftCenter = new StringFormat { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center };
 
@@ -357,7 +358,7 @@ Rectangle boxBalance = new Rectangle(e.MarginBounds.Left + 2 * boxWidth, totalY,
                     line = word;
                 }
             }
-            if (!string.IsNullOrEmpty(line))
+            if (!string.IsNullOrEmpty(line) || lines.Count == 0)
                 lines.Add(line);
             return lines.ToArray();
         }

@@ -36,7 +36,7 @@ namespace POS3
             {
                 conn.Open();
 
-                string fetchBillId = "SELECT Id FROM Bills WHERE DATE(Date) = DATE(@date) AND PaymentMethod = @method ORDER BY Id DESC LIMIT 1";
+                string fetchBillId = "SELECT Id FROM Bills WHERE Date = @date AND PaymentMethod = @method ORDER BY Id DESC LIMIT 1";
                 SQLiteCommand cmdId = new SQLiteCommand(fetchBillId, conn);
                 cmdId.Parameters.AddWithValue("@date", date);
                 cmdId.Parameters.AddWithValue("@method", method);
