@@ -66,7 +66,9 @@ namespace POS3
                     ofd.Filter = "Image Files|*.png;*.jpg;*.jpeg";
                     if (ofd.ShowDialog() == DialogResult.OK)
                     {
-                        logoPreview.Image = Image.FromFile(ofd.FileName);
+                        logoPreview.Image?.Dispose();
+                        using (var picked = Image.FromFile(ofd.FileName))
+                            logoPreview.Image = new Bitmap(picked);
                         string destPath = Path.Combine(Application.StartupPath, "logo.png");
                         File.Copy(ofd.FileName, destPath, true);
                     }

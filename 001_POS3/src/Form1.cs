@@ -247,8 +247,8 @@ namespace POS3
                 mainLayout.Controls.Add(panel);
             }
 
-            mainLayout.BringToFront();
             Controls.Add(mainLayout);
+            mainLayout.BringToFront();
         }
         #endregion
 

@@ -328,8 +328,8 @@ namespace POS3
         private void PrintKOTBill(object sender, PrintPageEventArgs e)
         {
             var g = e.Graphics;
-            var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
-            var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
+            using var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
+            using var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
             Brush dark = Brushes.Black;
 
             int pageWidth = 280;
@@ -375,8 +375,8 @@ namespace POS3
         private void PrintBARBill(object sender, PrintPageEventArgs e)
         {
             var g = e.Graphics;
-            var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
-            var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
+            using var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
+            using var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
             Brush dark = Brushes.Black;
 
             int pageWidth = 280;
@@ -503,8 +503,15 @@ namespace POS3
         private void RefreshBill()
         {
             // The panel and label maps are rebuilt from billItems every time, so billItems is the
-            // only source of truth for the rows.
+            // only source of truth for the rows. The old rows are disposed with their fonts.
+            var oldRows = billItemsPanel.Controls.Cast<Control>().ToList();
             billItemsPanel.Controls.Clear();
+            foreach (var oldRow in oldRows)
+            {
+                var fonts = oldRow.Controls.Cast<Control>().Select(c => c.Font).ToList();
+                oldRow.Dispose();
+                fonts.ForEach(f => f.Dispose());
+            }
             qtyLabels.Clear();
             priceLabels.Clear();
 
@@ -584,9 +591,9 @@ namespace POS3
         private void PrintCustomerBill(object sender, PrintPageEventArgs e)
         {
             var g = e.Graphics;
-            var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
-            var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
-            var totalFont = new Font("Segoe UI", 10, FontStyle.Bold);
+            using var regFont = new Font("Segoe UI", 9, FontStyle.Regular);
+            using var boldFont = new Font("Segoe UI", 11, FontStyle.Bold);
+            using var totalFont = new Font("Segoe UI", 10, FontStyle.Bold);
             Brush dark = Brushes.Black;
 
             // This matches the 280 paper width set in the constructor.

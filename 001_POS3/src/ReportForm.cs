@@ -194,8 +194,8 @@ namespace POS3
             // throw here.
             var (businessName, address, contactNo, gstNo) = DatabaseHelper.GetBusinessInfo();
 
-            Font headerFont = new Font("Segoe UI", 14, FontStyle.Bold);
-            Font normalFont = new Font("Segoe UI", 10);
+            using Font headerFont = new Font("Segoe UI", 14, FontStyle.Bold);
+            using Font normalFont = new Font("Segoe UI", 10);
             Brush textBrush = Brushes.Black;
             Image logo = null;
 
@@ -247,7 +247,7 @@ namespace POS3
             yPos += 5;
 
             // ✅ Headings
-            Font gridHeader = new Font("Segoe UI", 10, FontStyle.Bold);
+            using Font gridHeader = new Font("Segoe UI", 10, FontStyle.Bold);
             // Fixed column positions in page pixels. Long values from one column can run into the
             // next.
             int colDate = 100, colBills = 300, colAmt = 500;
@@ -279,6 +279,7 @@ namespace POS3
             // Reprints the on-screen total label, so it matches the last filter that was run, not
             // the date pickers as they stand now.
             g.DrawString(lblTotal.Text, headerFont, Brushes.DarkGreen, colAmt - 20, yPos);
+            logo?.Dispose();
         }
 
         protected override void Dispose(bool disposing)
