@@ -43,7 +43,9 @@ public class OrderTests
             Assert.Equal("x2", Quantity(order, "Tea"));
             Assert.Equal("TOTAL: ₹45.00", Total(order));
 
-            Ui.RaiseClick(Line(order, "Coffee"));
+            var oldLine = Line(order, "Coffee");
+            Ui.RaiseClick(oldLine);
+            Assert.True(oldLine.IsDisposed);
             Ui.Click(order, "➕");
             Assert.Equal("TOTAL: ₹70.00", Total(order));
             Ui.Click(order, "➖");
@@ -151,6 +153,10 @@ public class OrderTests
     public void Table_setup_renames_the_slots_of_a_group_and_a_renamed_slot_takes_orders()
     {
         var main = MainWithMenu();
+        Ui.Run(() => Ui.Menu(main, "Edit", "Table Setup"), config => Ui.Click(config, "Save"));
+        Assert.Equal(new[] { "Table 1", "Table 2", "Delivery 1", "Delivery 2" }, Ui.All<Button>(main).Select(b => b.Text).Take(4));
+        Assert.Equal(8, Ui.All<Button>(main).Count());
+
         Ui.Run(() => Ui.Menu(main, "Edit", "Table Setup"), config =>
         {
             Ui.All<NumericUpDown>(config).First().Value = 3;
@@ -159,7 +165,7 @@ public class OrderTests
         });
         var tables = Ui.All<Button>(main).Where(b => main.TableStatuses.ContainsKey((string)b.Tag)).ToList();
         Assert.Equal(new[] { "Table 1", "Garden", "Table 3" }, tables.Take(3).Select(b => b.Text));
-        Assert.Equal(33, Ui.All<Button>(main).Count());
+        Assert.Equal(9, Ui.All<Button>(main).Count());
         Assert.Equal(1, Ui.All<TableLayoutPanel>(main).Count(p => p.Controls.Contains(Ui.Slot(main, "Garden")) && p.GetRow(Ui.Slot(main, "Garden")) == 0));
 
         Ui.Run(() => Ui.Slot(main, "Garden").PerformClick(), order =>

@@ -162,6 +162,9 @@ public class ScreenTests
             var amount = Ui.All<NumericUpDown>(form).Single();
             var type = Ui.All<ComboBox>(form).Single();
             var labels = Ui.All<Label>(form).ToList();
+            form.ClientSize = new System.Drawing.Size(1280, 780);
+            var totals = labels.Single(l => l.Text.Contains("Total Credit"));
+            Assert.True(totals.Top >= Grid(form).Bottom && totals.Bottom <= form.ClientSize.Height);
 
             amount.Value = 100;
             Assert.Equal(new[] { "Enter valid particular and amount." }, Messages(() => Ui.Click(form, "➕ Add Entry")));
@@ -284,6 +287,7 @@ public class ScreenTests
             Assert.Equal(new[] { "Admin", "Staff" }, Column(form, "Role"));
             Assert.True(DatabaseHelper.ValidateLogin("sam", "pw", out string role));
             Assert.Equal("Staff", role);
+            Assert.NotEqual("pw", Ui.Scalar("SELECT Password FROM Users WHERE Username = 'sam'"));
 
             Grid(form).Rows[1].Selected = true;
             Ui.Click(form, "🗑️");
@@ -291,6 +295,12 @@ public class ScreenTests
             form.Close();
         });
         Assert.False(DatabaseHelper.ValidateLogin("sam", "pw", out _));
+
+        // A password kept in plain text by an older data.db is hashed at the next start.
+        Ui.Scalar("INSERT INTO Users (Username, Password, Role) VALUES ('old', 'pw', 'Staff')");
+        DatabaseHelper.InitializeDatabase();
+        Assert.NotEqual("pw", Ui.Scalar("SELECT Password FROM Users WHERE Username = 'old'"));
+        Assert.True(DatabaseHelper.ValidateLogin("old", "pw", out _));
         main.Close();
     }
 
@@ -305,6 +315,8 @@ public class ScreenTests
                 var boxes = Ui.All<TextBox>(form).ToList();
                 var status = Ui.All<Label>(form).Last();
                 boxes[0].Text = "admin";
+                Ui.Click(form, "🔁 Change");
+                Assert.Equal("❌ New password cannot be empty.", status.Text);
                 boxes[1].Text = "new1";
                 boxes[2].Text = "new2";
                 Ui.Click(form, "🔁 Change");
@@ -321,6 +333,7 @@ public class ScreenTests
             users.Close();
         });
         Assert.True(DatabaseHelper.ValidateLogin("admin", "new1", out _));
+        Assert.NotEqual("new1", Ui.Scalar("SELECT Password FROM Users WHERE Username = 'admin'"));
         main.Close();
     }
 
@@ -350,24 +363,31 @@ public class ScreenTests
     {
         var main = Main();
         DatabaseHelper.SaveBill(new List<BillItem> { new BillItem { Name = "Tea", Price = 10m, Quantity = 3 } }, 30m, "Card", "");
+        Ui.Scalar($"UPDATE Bills SET Date = '{DateTime.Today:yyyy-MM-dd} 00:00:00'");
+        DatabaseHelper.SaveBill(new List<BillItem> { new BillItem { Name = "Coffee", Price = 25m, Quantity = 1 } }, 25m, "Card", "");
         DatabaseHelper.AddLedgerEntry(DateTime.Today, "Rent", 500m, "Debit", "Bank");
         var details = new List<Form>();
         var items = new List<string>();
+        var noBill = new List<Form>();
         Ui.Run(() => Ui.Menu(main, "Reports", "Accounts Summary"), form =>
         {
             var grid = Grid(form);
             var doubleClick = typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            int billRow = Column(form, "Type").IndexOf("Bill Payment");
-            details = Ui.Run(() => doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, billRow) }), detail =>
+            void Open(int row) => doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, row) });
+            var amounts = Column(form, "Amount");
+            details = Ui.Run(() => Open(amounts.IndexOf("30")), detail =>
             {
                 items = Column(detail, "Item").Concat(Column(detail, "Total")).ToList();
                 detail.Close();
             });
-            details.AddRange(Ui.Run(() => doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 1 - billRow) })));
+            details.AddRange(Ui.Run(() => Open(amounts.IndexOf("500"))));
+            Ui.Scalar("DELETE FROM Bills WHERE Total = 25");
+            noBill = Ui.Run(() => Open(amounts.IndexOf("25")));
             form.Close();
         });
         Assert.IsType<BillDetailForm>(details.Single());
         Assert.Equal(new[] { "Tea", "30" }, items);
+        Assert.Equal("No bill found for this date & method.", Ui.MessageText(noBill.Single()));
         main.Close();
     }
 }
