@@ -65,9 +65,9 @@ namespace Fenritor.Common.Open
 
                     if (msg.Ex != null)
                     {
-                        // With the stack enabled only the message is printed, because the frames
-                        // follow; otherwise ToString keeps the exception's own trace.
-                        builder.AppendLine("异常信息：" + (msg.EnableStack ? msg.Ex.Message : msg.Ex.ToString()));
+                        // ToString keeps the exception's own trace; the frames that follow are the
+                        // logging call's.
+                        builder.AppendLine("异常信息：" + msg.Ex.ToString());
                     }
 
                     if (msg.EnableStack)

@@ -42,7 +42,7 @@ namespace Fenritor.Common.Open
             }
             string code = "";
             //随机种子-保证多次使用都随机的关键
-            Random rnd = new Random((int)tick++);
+            Random rnd = new Random((int)System.Threading.Interlocked.Increment(ref tick));
             for (int i = 0; i < num; i++)
             {
                 code += str[rnd.Next(0, str.Length)].ToString();
@@ -307,14 +307,14 @@ namespace Fenritor.Common.Open
             {
                 foreach (KeyValuePair<string, string> kv in formData)
                 {
-                    sb.AppendFormat("{0}={1}&", kv.Key, BaseExpansion.UrlDecode(kv.Value, "UTF-8"));
+                    sb.AppendFormat("{0}={1}&", kv.Key, BaseExpansion.UrlDecode(kv.Value, encoding.WebName));
                 }
             }
             else
             {
                 foreach (KeyValuePair<string, string> kv in formData)
                 {
-                    sb.AppendFormat("{0}={1}&", kv.Key, BaseExpansion.UrlEncode(kv.Value, "UTF-8"));
+                    sb.AppendFormat("{0}={1}&", kv.Key, BaseExpansion.UrlEncode(kv.Value, encoding.WebName));
                 }
             }
             // Drops the trailing separator, so {a:"1", b:"2"} gives "a=1&b=2".
@@ -336,11 +336,11 @@ namespace Fenritor.Common.Open
             string[] queryList = formData.Split(new char[] { '&' });
             for (int i = 0; i < queryList.Length; i++)
             {
-                // Parts without '=' are skipped. For "a=b=c" only "b" is stored, and a repeated
+                // Parts without '=' are skipped. For "a=b=c" the value is "b=c", and a repeated
                 // key makes Add throw ArgumentException.
                 if (queryList[i].Contains("="))
                 {
-                    string[] arr = queryList[i].Split(new char[] { '=' });
+                    string[] arr = queryList[i].Split(new char[] { '=' }, 2);
                     keyValuePairs.Add(arr[0].ToString(), arr[1].ToString());
                 }
             }
@@ -387,9 +387,10 @@ namespace Fenritor.Common.Open
                             var value = row[propertyName];
                             if (!(value is DBNull))
                             {
-                                // The value is assigned without conversion. A type mismatch
-                                // throws, which makes the whole row return null.
-                                pi.SetValue(model, value, null);
+                                // The value is converted to the property's type, e.g. an int column
+                                // into a long property. A value that cannot convert throws, which
+                                // makes the whole row return null.
+                                pi.SetValue(model, Convert.ChangeType(value, Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType), null);
                             }
                         }
                         else
@@ -419,7 +420,7 @@ namespace Fenritor.Common.Open
                                         var value = row[propertyName];
                                         if (!(value is DBNull))
                                         {
-                                            pi.SetValue(model, value, null);
+                                            pi.SetValue(model, Convert.ChangeType(value, Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType), null);
                                         }
                                     }
                                 }
@@ -483,7 +484,7 @@ namespace Fenritor.Common.Open
                 {
                     var str = "";
                     var attr = pi.GetCustomAttribute(typeof(DataMemberAttribute));
-                    if (attr is DataMemberAttribute attribute)
+                    if (attr is DataMemberAttribute attribute && !string.IsNullOrWhiteSpace(attribute.Name))
                     {
                         str = $"[{attribute.Name}],";
                     }

@@ -19,7 +19,7 @@ namespace Fenritor.Common.Open.Extensions
                     Key = p.Name,
                     Value = p.GetValue(parameter),
                     InputType = (p.GetAttribute<InputTypeAttribute>(false) ?? new InputTypeAttribute(EInputType.Text)).InputType,
-                    ReadOnly = p.AttributeExists<ReadOnlyAttribute>(true)
+                    ReadOnly = p.GetAttribute<ReadOnlyAttribute>(true)?.IsReadOnly ?? false
                 });
         }
     }

@@ -34,9 +34,9 @@ namespace Fenritor.Common.Open.HardWare
             
             lock(serverIpLock)
             {
-                // Rebuilt in place under the lock, so a caller skipping the lock on the cache path
-                // may read a partial list.
-                serverIp = string.Empty;
+                // Built in a local and stored once, so a caller skipping the lock on the cache path
+                // never reads a partial list.
+                var ips = string.Empty;
                 var netInterfaces = NetworkInterface.GetAllNetworkInterfaces();
                 foreach (var netInterface in netInterfaces)
                 {
@@ -50,12 +50,12 @@ namespace Fenritor.Common.Open.HardWare
                             // forms besides loopback.
                             if (ip != "127.0.0.1" && ip != "::1" && !ip.Contains("::"))
                             {
-                                serverIp += $"{ip}|";
+                                ips += $"{ip}|";
                             }
                         }
                     }
                 }
-                serverIp = string.IsNullOrEmpty(serverIp) ? "" : serverIp.TrimEnd('|');
+                serverIp = string.IsNullOrEmpty(ips) ? "" : ips.TrimEnd('|');
             }
             return serverIp;
         }
