@@ -30,7 +30,16 @@ public class FileLogTests
         FileLog.Logger(marker, false);
         string content = WaitFor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", Day), marker);
         Assert.DoesNotContain("调用堆栈", content.Substring(content.IndexOf(marker)));
+
+        string withException = Guid.NewGuid().ToString();
+        try { Throw(); }
+        catch (Exception ex) { FileLog.Logger(withException, "", ex); }
+        content = WaitFor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", Day), withException);
+        Assert.Contains("FileLogTests.Throw", content.Substring(content.IndexOf(withException)));
     }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static void Throw() => throw new InvalidOperationException("thrown here");
 
     [Fact]
     public void A_custom_path_is_rooted_at_the_base_folder_and_a_full_file_rolls_over()
