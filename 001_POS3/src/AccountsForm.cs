@@ -178,7 +178,7 @@ toDate.Value = DateTime.Today;
 
                 UNION ALL
 
-                SELECT Date, 'Expense' AS Type, Particular, Amount, Notes 
+                SELECT Date, CASE Type WHEN 'Credit' THEN 'Credit' ELSE 'Expense' END AS Type, Particular, Amount, Notes 
                 FROM Ledger 
                 WHERE substr(Date, 1, 10) BETWEEN @from AND @to
 
@@ -197,7 +197,7 @@ toDate.Value = DateTime.Today;
             {
                 decimal amount = Convert.ToDecimal(row["Amount"]);
                 string type = row["Type"].ToString();
-                if (type == "Bill Payment") totalCredit += amount;
+                if (type == "Bill Payment" || type == "Credit") totalCredit += amount;
                 if (type == "Expense") totalDebit += amount;
             }
 
@@ -308,7 +308,7 @@ toDate.Value = DateTime.Today;
 
         decimal amt = Convert.ToDecimal(row.Cells["Amount"].Value);
         string type = row.Cells["Type"].Value.ToString();
-        if (type == "Bill Payment") totalCredit += amt;
+        if (type == "Bill Payment" || type == "Credit") totalCredit += amt;
         else totalDebit += amt;
     }
 

@@ -229,12 +229,13 @@ public class ScreenTests
         for (int i = 0; i < 60; i++)
             DatabaseHelper.AddLedgerEntry(DateTime.Today, "Supplies " + i, 1m, "Debit", "");
         DatabaseHelper.AddLedgerEntry(DateTime.Today.AddDays(-20), "Old", 1000m, "Debit", "");
+        DatabaseHelper.AddLedgerEntry(DateTime.Today, "Catering", 50m, "Credit", "");
 
         int pages = 0;
         Ui.Run(() => Ui.Menu(main, "Reports", "Accounts Summary"), form =>
         {
-            Assert.Equal(61, Grid(form).Rows.Count);
-            Assert.Contains(Ui.All<Label>(form), l => l.Text == "💰 Total Credit: ₹300.00    💸 Total Debit: ₹60.00    📊 Balance: ₹240.00");
+            Assert.Equal(62, Grid(form).Rows.Count);
+            Assert.Contains(Ui.All<Label>(form), l => l.Text == "💰 Total Credit: ₹350.00    💸 Total Debit: ₹60.00    📊 Balance: ₹290.00");
             Ui.Run(() => Ui.Click(form, "🖨️ Print"), preview => pages = Ui.PreviewPages(preview));
             form.Close();
         });
