@@ -47,7 +47,7 @@ namespace Fenritor.Common.Open
             {
                 code += str[rnd.Next(0, str.Length)].ToString();
             }
-            return code.ToString();
+            return code;
         }
 
         /// <summary>
@@ -58,31 +58,31 @@ namespace Fenritor.Common.Open
         /// <returns></returns>
         public static string CreateRandom(int num, int state)
         {
-            string num19 = "1234567890";
+            string digits = "1234567890";
 
-            string big64 = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            string small64 = big64.ToLower();
+            string upperLetters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            string lowerLetters = upperLetters.ToLower();
 
             switch (state)
             {
                 case 1:
-                    return RandomStr(num19, num);
+                    return RandomStr(digits, num);
                 case 2:
-                    return RandomStr(big64, num);
+                    return RandomStr(upperLetters, num);
                 case 3:
-                    return RandomStr(small64, num);
+                    return RandomStr(lowerLetters, num);
                 case 4:
-                    return RandomStr(num19 + big64, num);
+                    return RandomStr(digits + upperLetters, num);
                 case 5:
-                    return RandomStr(num19 + small64, num);
+                    return RandomStr(digits + lowerLetters, num);
                 case 6:
-                    return RandomStr(big64 + small64, num);
+                    return RandomStr(upperLetters + lowerLetters, num);
                 case 7:
                     return CreateRegionCode(num);
                 case 8:
-                    return RandomStr(num19 + big64 + small64, num);
+                    return RandomStr(digits + upperLetters + lowerLetters, num);
                 default:
-                    return RandomStr(num19 + big64 + small64, num);
+                    return RandomStr(digits + upperLetters + lowerLetters, num);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Fenritor.Common.Open
                 // digit. That second digit is capped at 6 when the first is d, so the byte is 0xB0
                 // to 0xD6.
                 int rndNum1 = rnd.Next(11, 14);
-                string str1 = strArr[rndNum1].Trim();
+                string str1 = strArr[rndNum1];
 
                 // Each draw reseeds from the previous digit, the clock and the position, so that
                 // positions filled within one tick differ.
@@ -130,14 +130,14 @@ namespace Fenritor.Common.Open
                 }
                 else
                 {
-                    rndNum2 = rnd.Next(00, 16);
+                    rndNum2 = rnd.Next(0, 16);
                 }
-                string str2 = strArr[rndNum2].Trim();
+                string str2 = strArr[rndNum2];
                 rnd = new Random(rndNum2 * (int)DateTime.Now.Ticks + i);
                 // The second byte is built from a first digit of a to f and a second digit. Its
                 // ends are trimmed so the byte is 0xA1 to 0xFE.
                 int rndNum3 = rnd.Next(10, 16);
-                string str3 = strArr[rndNum3].Trim();
+                string str3 = strArr[rndNum3];
                 rnd = new Random(rndNum3 * (int)DateTime.Now.Ticks + i);
                 int rndNum4;
                 if (rndNum3 == 10)
@@ -150,9 +150,9 @@ namespace Fenritor.Common.Open
                 }
                 else
                 {
-                    rndNum4 = rnd.Next(00, 16);
+                    rndNum4 = rnd.Next(0, 16);
                 }
-                string str4 = strArr[rndNum4].Trim();
+                string str4 = strArr[rndNum4];
                 byte byte1 = Convert.ToByte(str1 + str2, 16);
                 byte byte2 = Convert.ToByte(str3 + str4, 16);
                 byte[] str = new byte[] { byte1, byte2 };
@@ -165,7 +165,7 @@ namespace Fenritor.Common.Open
             gb = Encoding.GetEncoding("gb2312");
             for (i = 0; i < strlength; i++)
             {
-                sb1.Append(gb.GetString((byte[])Convert.ChangeType(outStr[i], typeof(byte[]))));
+                sb1.Append(gb.GetString((byte[])outStr[i]));
             }
             return sb1.ToString();
         }
@@ -206,14 +206,14 @@ namespace Fenritor.Common.Open
         /// <returns></returns>
         public static bool TimeOut(string Span, int Minutes)
         {
-            string jsonStr = string.Format("Span={0},Minutes={1} ", Span, Minutes);
+            string parameters = string.Format("Span={0},Minutes={1} ", Span, Minutes);
             try
             {
-                var liftTime = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(Convert.ToDouble(Span));
+                var elapsed = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(Convert.ToDouble(Span));
                 // Passes only when Span lies within Minutes either side of now, with the older
                 // bound exclusive and the newer inclusive. With Minutes=5, a stamp 3 minutes old
                 // passes and one 6 minutes old fails. A negative Minutes always fails.
-                if (liftTime.TotalMinutes <= -Minutes || liftTime.TotalMinutes > Minutes)
+                if (elapsed.TotalMinutes <= -Minutes || elapsed.TotalMinutes > Minutes)
                 {
                     return false;
                 }
@@ -224,7 +224,7 @@ namespace Fenritor.Common.Open
             }
             catch (Exception)
             {
-                FileLog.Logger("时间戳对比(防止用历史URL地址来访问)异常" + Environment.NewLine + "参数：" + jsonStr, LogNet_text, null, true, true);
+                FileLog.Logger("时间戳对比(防止用历史URL地址来访问)异常" + Environment.NewLine + "参数：" + parameters, LogNet_text, null, true, true);
             }
             return false;
         }
@@ -261,9 +261,7 @@ namespace Fenritor.Common.Open
         public static DateTime Date(int timeStamp)
         {
             DateTime dateStart = TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), TimeZoneInfo.Local); //当地时区 
-            // Appending seven zeros multiplies by 10,000,000, which is the number of ticks in one
-            // second.
-            long ticks = long.Parse(timeStamp + "0000000"); //位数不够添加0 
+            long ticks = timeStamp * TimeSpan.TicksPerSecond;
             TimeSpan toNow = new TimeSpan(ticks); //利用一个给定的时间间隔的数字，构造一个新的 TimeSpan 对象。 
             // The date is fixed at UTC+8 no matter what the local zone is. For example, timeStamp
             // 3600 gives 1970-01-01 09:00.
@@ -276,13 +274,12 @@ namespace Fenritor.Common.Open
         ///<returns>C#格式时间</returns>
         public static DateTime ConvertStringToDateTime(long timeStamp)
         {
-            long time = System.Convert.ToInt64(timeStamp) * 10000000; //将string转换成int64
+            long time = timeStamp * TimeSpan.TicksPerSecond;
             // The epoch is moved to 08:00, so the result is UTC+8 wall time with Kind Unspecified.
             // For example, 0 gives 1970-01-01 08:00.
             var start = new DateTime(1970, 1, 1, 8, 0, 0);
             long t1 = start.Ticks + time; //相加
-            DateTime dt_2 = new DateTime(t1);
-            return dt_2;
+            return new DateTime(t1);
         }
         #endregion
 
@@ -318,8 +315,7 @@ namespace Fenritor.Common.Open
                 }
             }
             // Drops the trailing separator, so {a:"1", b:"2"} gives "a=1&b=2".
-            string result = sb.ToString().Trim(new char[] { '&' });
-            return result;
+            return sb.ToString().Trim(new char[] { '&' });
         }
         #endregion
 
@@ -341,7 +337,7 @@ namespace Fenritor.Common.Open
                 if (queryList[i].Contains("="))
                 {
                     string[] arr = queryList[i].Split(new char[] { '=' }, 2);
-                    keyValuePairs.Add(arr[0].ToString(), arr[1].ToString());
+                    keyValuePairs.Add(arr[0], arr[1]);
                 }
             }
             return keyValuePairs;

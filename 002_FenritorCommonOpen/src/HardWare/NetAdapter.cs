@@ -18,10 +18,10 @@ namespace Fenritor.Common.Open.HardWare
         public static string GetAddsIp()
         {
             var name = Dns.GetHostName();
-            var ipadres = Dns.GetHostEntry(name).AddressList;
+            var addresses = Dns.GetHostEntry(name).AddressList;
             // Takes the first resolved address whatever its family; throws if the host resolves to
             // none.
-            return ipadres[0].ToString();
+            return addresses[0].ToString();
         }
 
         public static string GetServerIps(bool cacheable = true)
