@@ -213,14 +213,12 @@ toDate.Value = DateTime.Today;
     using Font rowFont = new Font("Segoe UI", 9);
 
     int y = 20;
-    int pageWidth = e.MarginBounds.Left;
-    int pageRight = pageWidth + e.MarginBounds.Width;
+    int pageLeft = e.MarginBounds.Left;
+    int pageRight = pageLeft + e.MarginBounds.Width;
 
     var rightAlign = new StringFormat { Alignment = StringAlignment.Far };
     var leftAlign = new StringFormat { Alignment = StringAlignment.Near };
     var centerAlign = new StringFormat { Alignment = StringAlignment.Center };
-
-    DatabaseHelper.GetCurrency();
 
     // 🔹 Business Info from Database
     var (name, address, phone, gst) = DatabaseHelper.GetBusinessInfo();
@@ -230,14 +228,14 @@ toDate.Value = DateTime.Today;
     if (System.IO.File.Exists(headerImage))
 {
     using System.Drawing.Image logo = System.Drawing.Image.FromFile(headerImage);
-    e.Graphics.DrawImage(logo, pageWidth + (pageRight - pageWidth) / 2 - 40, y, 80, 80);
+    e.Graphics.DrawImage(logo, pageLeft + (pageRight - pageLeft) / 2 - 40, y, 80, 80);
     y += 90;
 }
-    e.Graphics.DrawString(name, titleFont, Brushes.Black, (pageWidth + pageRight) / 2, y, centerAlign);
+    e.Graphics.DrawString(name, titleFont, Brushes.Black, (pageLeft + pageRight) / 2, y, centerAlign);
     y += 25;
-    e.Graphics.DrawString(address, subFont, Brushes.Black, (pageWidth + pageRight) / 2, y, centerAlign);
+    e.Graphics.DrawString(address, subFont, Brushes.Black, (pageLeft + pageRight) / 2, y, centerAlign);
     y += 20;
-    e.Graphics.DrawString($"Phone: {phone}  |  GST: {gst}", subFont, Brushes.Black, (pageWidth + pageRight) / 2, y, centerAlign);
+    e.Graphics.DrawString($"Phone: {phone}  |  GST: {gst}", subFont, Brushes.Black, (pageLeft + pageRight) / 2, y, centerAlign);
     y += 30;
 
     // 🔹 Table Settings
@@ -254,7 +252,7 @@ toDate.Value = DateTime.Today;
     e.Graphics.DrawString("Amount", rowFont, Brushes.Black, xAmount, y, rightAlign);
     e.Graphics.DrawString("Notes", rowFont, Brushes.Black, xNotes, y, rightAlign);
     y += 22;
-    e.Graphics.DrawLine(Pens.Black, pageWidth, y, pageWidth + e.MarginBounds.Width, y);
+    e.Graphics.DrawLine(Pens.Black, pageLeft, y, pageLeft + e.MarginBounds.Width, y);
     y += 10;
 
     // 🔹 Table Rows

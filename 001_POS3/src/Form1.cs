@@ -96,10 +96,10 @@ namespace POS3
             menuStrip.Items.Add(accountsMenu);
 
             // Reports Menu
-            ToolStripMenuItem reportmenu = new ToolStripMenuItem("Reports");
-            reportmenu.DropDownItems.Add("Sales Report", null, (s, e) => { using (var form = new ReportForm()) form.ShowDialog(); });
-            reportmenu.DropDownItems.Add("Accounts Summary", null, (s, e) => { using (var form = new AccountsForm()) form.ShowDialog(); });
-            menuStrip.Items.Add(reportmenu);
+            ToolStripMenuItem reportsMenu = new ToolStripMenuItem("Reports");
+            reportsMenu.DropDownItems.Add("Sales Report", null, (s, e) => { using (var form = new ReportForm()) form.ShowDialog(); });
+            reportsMenu.DropDownItems.Add("Accounts Summary", null, (s, e) => { using (var form = new AccountsForm()) form.ShowDialog(); });
+            menuStrip.Items.Add(reportsMenu);
 
             // Help Menu
             ToolStripMenuItem helpMenu = new ToolStripMenuItem("Help");

@@ -59,7 +59,7 @@ namespace POS3
             this.Controls.Add(lblPnL);
 
             // ✅ Input fields
-            int labelX = 50, inputX = 200, inputWidth = 300, fieldY = 100, gap = 50;
+            int labelX = 50, inputWidth = 300, fieldY = 100, gap = 50;
 
             Label lblDate = new Label() { Text = "Date:", Location = new Point(labelX, fieldY), Size = new Size(130, 30), Font = new Font("Segoe UI", 14) };
             this.Controls.Add(lblDate);

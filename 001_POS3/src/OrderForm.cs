@@ -636,11 +636,11 @@ namespace POS3
             {
                 // Names are cut to 18 characters here, shorter than on the tickets, so they end
                 // before the Qty column at left + 140.
-                string name1 = item.Name.Length > 18 ? item.Name.Substring(0, 18) : item.Name;
+                string itemName = item.Name.Length > 18 ? item.Name.Substring(0, 18) : item.Name;
                 string qty = "x" + item.Quantity;
                 string amt = currencySymbol + (item.Price * item.Quantity).ToString("N2");
 
-                g.DrawString(name1, regFont, dark, left, y);
+                g.DrawString(itemName, regFont, dark, left, y);
                 g.DrawString(qty, regFont, dark, left + 140, y);
                 g.DrawString(amt, regFont, dark, left + 190, y);
                 y += 18;

@@ -62,7 +62,6 @@ namespace POS3
             // This reads the 800x450 size set by InitializeComponent. Maximizing has not taken
             // effect yet, so halfWidth is 400 and the total label is 300 wide.
             int formWidth = this.ClientSize.Width;
-            int formHeight = this.ClientSize.Height;
 
             int halfWidth = formWidth / 2;
 

@@ -261,15 +261,15 @@ namespace POS3
             {
                 if (row.IsNewRow) continue;
 
-                string d = row.Cells[0]?.Value?.ToString();
-                string b = row.Cells[1]?.Value?.ToString();
+                string date = row.Cells[0]?.Value?.ToString();
+                string bills = row.Cells[1]?.Value?.ToString();
                 string currencySymbol = DatabaseHelper.GetCurrency();
                 // Convert.ToDecimal turns a null into 0. A DBNull value would throw.
-                string t = $"{currencySymbol}{Convert.ToDecimal(row.Cells[2].Value):N2}";
+                string amount = $"{currencySymbol}{Convert.ToDecimal(row.Cells[2].Value):N2}";
 
-                g.DrawString(d, normalFont, Brushes.Black, colDate, yPos);
-                g.DrawString(b, normalFont, Brushes.Black, colBills, yPos);
-                g.DrawString(t, normalFont, Brushes.Black, colAmt, yPos);
+                g.DrawString(date, normalFont, Brushes.Black, colDate, yPos);
+                g.DrawString(bills, normalFont, Brushes.Black, colBills, yPos);
+                g.DrawString(amount, normalFont, Brushes.Black, colAmt, yPos);
                 yPos += 25;
             }
 
